@@ -196,5 +196,15 @@ namespace Obberen {
             URL = url;
         }
     }
+
+    /// <summary>
+    /// The header that a <see cref="HotKey"/> is shown under.
+    /// </summary>
+    public class ExpanderHeader {
+        public string Name { get; set; }
+        public string KeyString { get; set; }
+        public HotKey HotkeyInstance { get; set; }
+        public bool Opened { get; set; }
+    }
     #endregion
 }

@@ -2,6 +2,8 @@ using System;
 using System.Windows.Forms;
 
 namespace Obberen.Util {
+    internal enum FileTypes { Save, Open }
+
     internal class FileHelpers {
 
         /// <summary>

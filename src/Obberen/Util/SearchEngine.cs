@@ -4,6 +4,8 @@ using Obberen;
 
 namespace Obberen.Util
 {
+	public enum SearchType { eBay, Facebook, Google, GoogleImages, GoogleMaps, IMDB, LinkedIn, Reddit, Twitter, Wikipedia, Yelp, YouTube }
+
 	public static class SearchEngine
 	{
 		private const string wikipediaSearch = "https://en.wikipedia.org/wiki/{0}";
