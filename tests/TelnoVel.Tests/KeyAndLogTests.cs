@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Obberen;
+using Xunit;
+
+namespace TelnoVel.Tests {
+    public class KeyAndLogTests {
+
+        [Theory]
+        [InlineData(Keys.A, "A")]
+        [InlineData(Keys.Capital, "Caps Lock")]
+        [InlineData(Keys.F5, "F5")]
+        [InlineData(Keys.Space, "Space")]
+        [InlineData(Keys.Oemplus, "+")]
+        public void KeyNames(Keys key, string name) {
+            Assert.Equal(name, new NiceKey(key).ReadableKey);
+        }
+
+        [Fact]
+        public void LoggedExceptionIsWrittenToTheLog() {
+            Directory.CreateDirectory(Constants.ConfigLocation);
+            CrashLog.Init();
+            CrashLog.WriteLog(new InvalidOperationException("profile is locked"));
+
+            using (var reader = new StreamReader(new FileStream(Constants.LogLocation, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) {
+                string log = reader.ReadToEnd();
+                Assert.Contains("Exception: InvalidOperationException", log);
+                Assert.Contains("Message: profile is locked", log);
+            }
+        }
+    }
+}
