@@ -23,6 +23,13 @@ namespace TelnoVel.Tests {
         }
 
         [Fact]
+        public void DefaultProfileThatStartUpCopiesLoadsEmpty() {
+            var controller = controllerWithHotkeys();
+            controller.Load("Default.sshk");
+            Assert.Empty(controller.HotKeys);
+        }
+
+        [Fact]
         public void SavedProfileLoadsTheSameHotkeys() {
             var saved = controllerWithHotkeys();
             string file = Path.GetTempFileName();
