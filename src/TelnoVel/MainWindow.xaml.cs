@@ -31,7 +31,7 @@ namespace TelnoVel {
                 controller.Load(currentProfile);
             } catch (Exception ex) {
                 CrashLog.WriteLog(ex);
-                System.Windows.MessageBox.Show("Unable to open the last profile." + Environment.NewLine + ex.Message);
+                MessageBox.Show("Unable to open the last profile." + Environment.NewLine + ex.Message);
             }
             lstHotkeys.ItemsSource = controller.HotKeys;
             lstRecent.ItemsSource = FileHistory.History;
@@ -73,7 +73,7 @@ namespace TelnoVel {
             try {
                 FileHistory.Load();
             } catch (FileNotFoundException ex) {
-                System.Windows.MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -117,7 +117,7 @@ namespace TelnoVel {
 
         #region Hotkeys
 
-        private void txtKey_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e) {
+        private void txtKey_PreviewKeyDown(object sender, KeyEventArgs e) {
             e.Handled = true;
             Key key = e.Key == Key.System ? e.SystemKey : e.Key;
             newKey = new NiceKey((System.Windows.Forms.Keys)KeyInterop.VirtualKeyFromKey(key));
@@ -127,7 +127,7 @@ namespace TelnoVel {
         private void Add_Click(object sender, RoutedEventArgs e) {
             HotkeyURL[] urls = lstSearches.SelectedItems.Cast<HotkeyCategory>().Select(s => new HotkeyURL(s.Name, s.URL)).ToArray();
             if (txtName.Text.Trim().Length == 0 || newKey == null || urls.Length == 0) {
-                System.Windows.MessageBox.Show("Give the hotkey a name, a key and at least one search.");
+                MessageBox.Show("Give the hotkey a name, a key and at least one search.");
                 return;
             }
             HotKey hk = new HotKey(newKey, txtName.Text.Trim(), urls);
@@ -157,7 +157,7 @@ namespace TelnoVel {
                 string[] files = FileHelpers.GetFilename(type, Constants.ExtensionFilter, title, directory: Constants.ProfileLocation);
                 return files == null ? null : files[0];
             } catch (IOException ex) {
-                System.Windows.MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 return null;
             }
         }
@@ -197,14 +197,14 @@ namespace TelnoVel {
         }
 
         private void Export_Click(object sender, RoutedEventArgs e) {
-            System.Windows.Clipboard.SetText(controller.Export(currentProfile));
-            System.Windows.MessageBox.Show("The profile has been copied to the clipboard.");
+            Clipboard.SetText(controller.Export(currentProfile));
+            MessageBox.Show("The profile has been copied to the clipboard.");
         }
 
         private void Import_Click(object sender, RoutedEventArgs e) {
-            string[] profile = controller.Decode(System.Windows.Clipboard.GetText());
+            string[] profile = controller.Decode(Clipboard.GetText());
             if (profile == null) {
-                System.Windows.MessageBox.Show("The clipboard does not hold a profile.");
+                MessageBox.Show("The clipboard does not hold a profile.");
                 return;
             }
             if (!ProfileImportPreviewDialog.Confirm(profile[1]))
