@@ -9,6 +9,7 @@ namespace TelnoVel.Tests {
 
         [Theory]
         [InlineData(Keys.A, "A")]
+        [InlineData(Keys.OemQuestion, "/")]
         [InlineData(Keys.Capital, "Caps Lock")]
         [InlineData(Keys.F5, "F5")]
         [InlineData(Keys.Space, "Space")]
