@@ -27,12 +27,7 @@ namespace TelnoVel {
 
             controller = new HotkeyController(new GlobalKeyboardHook());
             controller.DoubleTilde += (s, e) => Dispatcher.BeginInvoke(new Action(showWindow));
-            try {
-                controller.Load(currentProfile);
-            } catch (Exception ex) {
-                CrashLog.WriteLog(ex);
-                MessageBox.Show("Unable to open the last profile." + Environment.NewLine + ex.Message);
-            }
+            loadProfile(currentProfile);
             lstHotkeys.ItemsSource = controller.HotKeys;
             lstRecent.ItemsSource = FileHistory.History;
 
@@ -162,9 +157,20 @@ namespace TelnoVel {
             }
         }
 
+        private bool loadProfile(string filename) {
+            try {
+                controller.Load(filename);
+                return true;
+            } catch (Exception ex) {
+                CrashLog.WriteLog(ex);
+                MessageBox.Show("Unable to open the profile." + Environment.NewLine + ex.Message);
+                return false;
+            }
+        }
+
         private void openProfile(string filename) {
-            controller.Load(filename);
-            useProfile(filename);
+            if (loadProfile(filename))
+                useProfile(filename);
         }
 
         private void New_Click(object sender, RoutedEventArgs e) {
