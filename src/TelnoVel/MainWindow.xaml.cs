@@ -147,14 +147,18 @@ namespace TelnoVel {
 
         #region Profiles
 
-        private string askForProfile(FileTypes type, string title) {
+        private static string askForFile(FileTypes type, string filter, string title, string filename = "", string directory = null) {
             try {
-                string[] files = FileHelpers.GetFilename(type, Constants.ExtensionFilter, title, directory: Constants.ProfileLocation);
+                string[] files = FileHelpers.GetFilename(type, filter, title, filename: filename, directory: directory);
                 return files == null ? null : files[0];
             } catch (IOException ex) {
                 MessageBox.Show(ex.Message);
                 return null;
             }
+        }
+
+        private static string askForProfile(FileTypes type, string title) {
+            return askForFile(type, Constants.ExtensionFilter, title, directory: Constants.ProfileLocation);
         }
 
         private bool loadProfile(string filename) {
@@ -237,9 +241,9 @@ namespace TelnoVel {
         }
 
         private void SaveLog_Click(object sender, RoutedEventArgs e) {
-            string[] files = FileHelpers.GetFilename(FileTypes.Save, "Log Files (*.log)|*.log", "Save Error Log", filename: "error.log");
-            if (files != null)
-                CrashLog.Save(files[0]);
+            string file = askForFile(FileTypes.Save, "Log Files (*.log)|*.log", "Save Error Log", "error.log");
+            if (file != null)
+                CrashLog.Save(file);
         }
 
         private void ClearLog_Click(object sender, RoutedEventArgs e) {
