@@ -1,5 +1,6 @@
 using Obberen.Util;
 using System;
+using System.Text.RegularExpressions;
 
 namespace Obberen {
 
@@ -107,7 +108,7 @@ namespace Obberen {
 
                 foreach (var url in URLs) {
                     try {
-                        string target = url.URL.ToLower().Replace("%search%", Uri.EscapeDataString(phrase ?? string.Empty));
+                        string target = Regex.Replace(url.URL, "%search%", Uri.EscapeDataString(phrase ?? string.Empty), RegexOptions.IgnoreCase);
                         System.Diagnostics.Process.Start(ToWebAddress(target));
                     } catch (Exception ex) {
                         CrashLog.WriteLog(ex);

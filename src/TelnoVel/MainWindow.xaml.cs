@@ -255,7 +255,7 @@ namespace TelnoVel {
         }
 
         private void Search_Click(object sender, RoutedEventArgs e) {
-            SearchEngine.Search((SearchType)((ComboBoxItem)cmbSearchType.SelectedItem).Tag, Uri.EscapeDataString(txtSearch.Text));
+            SearchEngine.Search((SearchType)((ComboBoxItem)cmbSearchType.SelectedItem).Tag, txtSearch.Text);
         }
 
         #endregion

@@ -63,7 +63,7 @@ namespace Obberen.Util
 					url = youtubeSearch;
 					break;
 			}
-			url = string.Format(url, query);
+			url = string.Format(url, System.Uri.EscapeDataString(query));
 			System.Diagnostics.Process.Start(url);
 		}
         public static string GetTextVarient(HotKey hk)
