@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Obberen;
+using Obberen.Util;
 using Xunit;
 
 namespace TelnoVel.Tests {
@@ -16,6 +17,15 @@ namespace TelnoVel.Tests {
         [InlineData(Keys.Oemplus, "+")]
         public void KeyNames(Keys key, string name) {
             Assert.Equal(name, new NiceKey(key).ReadableKey);
+        }
+
+        [Fact]
+        public void KeyNamesReadBackAsTheirKeys() {
+            foreach (var key in new[] { Keys.D0, Keys.Oemtilde, Keys.RControlKey, Keys.LControlKey, Keys.RWin, Keys.LWin,
+                    Keys.LMenu, Keys.RMenu, Keys.LShiftKey, Keys.RShiftKey, Keys.OemSemicolon, Keys.OemQuestion, Keys.OemOpenBrackets,
+                    Keys.OemCloseBrackets, Keys.OemPipe, Keys.OemQuotes, Keys.Oem8, Keys.OemMinus, Keys.OemPeriod, Keys.Oemcomma,
+                    Keys.Capital, Keys.F5 })
+                Assert.Equal(key, KeyConvert.StringToKey(KeyConvert.KeyToString(key)));
         }
 
         [Fact]

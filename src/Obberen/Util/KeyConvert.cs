@@ -19,7 +19,7 @@ namespace Obberen.Util {
                 case Keys.D9: return "9";
                 case Keys.Oemtilde: return "Tilde";
                 case Keys.RControlKey: return "RCtrl";
-                case Keys.LControlKey: return "LCrtl";
+                case Keys.LControlKey: return "LCtrl";
                 case Keys.RWin: return "RWin";
                 case Keys.LWin: return "LWin";
                 case Keys.LMenu: return "LAlt";
@@ -62,8 +62,18 @@ namespace Obberen.Util {
                     return Keys.OemCloseBrackets;
                 case "Quotes":
                     return Keys.OemQuotes;
-                case "Backlash":
+                case "Backslash":
                     return Keys.Oem8;
+                case "RCtrl":
+                    return Keys.RControlKey;
+                case "LCtrl":
+                    return Keys.LControlKey;
+                case "Minus":
+                    return Keys.OemMinus;
+                case "Period":
+                    return Keys.OemPeriod;
+                case "Comma":
+                    return Keys.Oemcomma;
                 case "LAlt":
                     return Keys.LMenu;
                 case "RAlt":
