@@ -2,10 +2,11 @@
  * Stand-in for the parts of user32.dll and kernel32.dll that the program calls and that run on
  * Linux under Mono: built as libuser32.so and libkernel32.so, which Mono loads for the DllImports.
  * ToUnicode types as a US keyboard does; the keyboard hook is only recorded, as there is no
- * keyboard device here; the clipboard is held in memory.
+ * keyboard device here; the clipboard and its registered format names are held in memory.
  */
 #include <stdint.h>
 #include <stdlib.h>
+#include <string.h>
 
 typedef uint16_t WCHAR;
 typedef void *HANDLE;
@@ -117,5 +118,32 @@ unsigned EnumClipboardFormats(unsigned format) {
     return i < clip_count ? clips[i].format : 0;
 }
 
-/* No format is registered here, so none has a name. */
-int GetClipboardFormatNameW(unsigned format, WCHAR *name, int size) { return 0; }
+/* Registered formats: numbered from 0xC000 in the order their names are first registered. */
+enum { MAX_NAMES = 64, MAX_NAME = 256 };
+static WCHAR names[MAX_NAMES][MAX_NAME];
+static int name_count;
+
+static int wlen(const WCHAR *s) {
+    int n = 0;
+    while (s[n]) n++;
+    return n;
+}
+
+unsigned RegisterClipboardFormatW(const WCHAR *name) {
+    int n = wlen(name);
+    if (n == 0 || n >= MAX_NAME) return 0;
+    for (int i = 0; i < name_count; i++)
+        if (wlen(names[i]) == n && memcmp(names[i], name, n * sizeof(WCHAR)) == 0) return 0xC000 + i;
+    if (name_count == MAX_NAMES) return 0;
+    memcpy(names[name_count], name, (n + 1) * sizeof(WCHAR));
+    return 0xC000 + name_count++;
+}
+
+int GetClipboardFormatNameW(unsigned format, WCHAR *name, int size) {
+    if (format < 0xC000 || format - 0xC000 >= (unsigned)name_count || size < 1) return 0;
+    int n = wlen(names[format - 0xC000]);
+    if (n > size - 1) n = size - 1;
+    memcpy(name, names[format - 0xC000], n * sizeof(WCHAR));
+    name[n] = 0;
+    return n;
+}

@@ -27,5 +27,20 @@ namespace TelnoVel.Tests {
             Assert.Equal(clips.Select(c => c.Format), restored.Select(c => c.Format));
             Assert.Equal(clips.Select(c => c.Buffer), restored.Select(c => c.Buffer));
         }
+
+        [Fact]
+        public void ClipSavedInAnEarlierSessionIsRestoredUnderItsFormatName() {
+            const string name = "TelnoVel Test Rich Text Format";
+            byte[] data = Encoding.ASCII.GetBytes("{\\rtf1 copied}\0");
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            // The earlier session had the name registered under another number.
+            ClipboardHelper.SaveToFile(new List<DataClip> { new DataClip(0xC0FF, name, data) }.AsReadOnly(), folder);
+
+            Assert.True(ClipboardHelper.Deserialize(folder));
+            var restored = Assert.Single(ClipboardHelper.GetClipboard());
+            Assert.Equal(Win32ClipboardAPI.RegisterClipboardFormat(name), restored.Format);
+            Assert.Equal(name, restored.FormatName);
+            Assert.Equal(data, restored.Buffer);
+        }
     }
 }

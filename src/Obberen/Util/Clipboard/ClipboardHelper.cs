@@ -59,8 +59,8 @@ namespace Obberen.Util.Clipboard
                 //
                 Win32MemoryAPI.GlobalUnlock(unmanagedHandle);
 
-                // add the data to the clipboard
-                Win32ClipboardAPI.SetClipboardData(clip.Format, unmanagedHandle);
+                // add the data to the clipboard, under the number its format's name has in this session
+                Win32ClipboardAPI.SetClipboardData(clip.Format >= 0xC000 ? Win32ClipboardAPI.RegisterClipboardFormat(clip.FormatName) : clip.Format, unmanagedHandle);
             }
 
 
@@ -138,13 +138,13 @@ namespace Obberen.Util.Clipboard
             uint currentFmt = 0;
             while ((currentFmt = Win32ClipboardAPI.EnumClipboardFormats(currentFmt)) != 0)
             {
-                // get the name of the clipboard format for easy debugging
+                // get the name of the clipboard format, by which a registered format is found again
                 // store the format and the name
 
                 string clipboardFormatName = "0";
                 if (currentFmt > 14)
                 {
-                    StringBuilder ptrSb = new StringBuilder();
+                    StringBuilder ptrSb = new StringBuilder(100);
                     if (Win32ClipboardAPI.GetClipboardFormatName(currentFmt, ptrSb, 100) > 0)
                         clipboardFormatName = ptrSb.ToString();
                 }
@@ -172,6 +172,7 @@ namespace Obberen.Util.Clipboard
                     }
                     else
                         data = new byte[0];
+                    Win32MemoryAPI.GlobalUnlock(dataPtr);
 
                     DataClip dat = new DataClip(currentFmt, clipboardFormatName, data);
                     dat.FormatName = clipboardFormatName;

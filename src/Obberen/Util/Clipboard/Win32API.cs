@@ -28,6 +28,9 @@ namespace Obberen.Util.Clipboard {
 
         [DllImport("user32.dll", EntryPoint = "GetClipboardFormatNameW", CharSet = CharSet.Unicode)]
         public static extern int GetClipboardFormatName(uint format, [Out] StringBuilder formatName, int maxCount);
+
+        [DllImport("user32.dll", EntryPoint = "RegisterClipboardFormatW", CharSet = CharSet.Unicode)]
+        public static extern uint RegisterClipboardFormat(string formatName);
     }
 
     /// <summary>
