@@ -1,7 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Obberen;
+using Obberen.Util;
 using Util;
 using Xunit;
 
@@ -54,6 +57,30 @@ namespace TelnoVel.Tests {
 
             Assert.Equal(describe(exported), describe(importer));
             Assert.Null(importer.Decode(decoded[1]));
+        }
+
+        static IEnumerable<Control> withChildren(Control control) {
+            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(withChildren));
+        }
+
+        [Fact]
+        public void ChoosingAProfileToSaveOverKeepsIt() {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "profile");
+            // A user types the file's name in the save dialog, presses Save and then OK to overwrite it.
+            using (var user = new Timer { Interval = 500 }) {
+                user.Tick += (sender, e) => {
+                    var dialog = Application.OpenForms.Cast<Form>().Last();
+                    var controls = withChildren(dialog).ToList();
+                    foreach (var name in controls.OfType<ComboBox>().Where(c => c.DropDownStyle == ComboBoxStyle.DropDown))
+                        name.Text = file;
+                    foreach (var button in controls.OfType<Button>().Where(b => b.Text == "Save" || b.Text == "OK"))
+                        dialog.BeginInvoke((Action)button.PerformClick);
+                };
+                user.Start();
+                Assert.Equal(new[] { file }, FileHelpers.GetFilename(FileTypes.Save, title: "Save Profile"));
+            }
+            Assert.Equal("profile", File.ReadAllText(file));
         }
     }
 }

@@ -31,8 +31,10 @@ namespace Obberen.Util {
                     switch (type) {
                         case FileTypes.Save:
                             try {
-                                using (System.IO.File.Create(dialog.FileName)) { }
-                                System.IO.File.Delete(dialog.FileName);
+                                bool existed = System.IO.File.Exists(dialog.FileName);
+                                using (System.IO.File.Open(dialog.FileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write)) { }
+                                if (!existed)
+                                    System.IO.File.Delete(dialog.FileName);
                             } catch (Exception) {
                                 throw new System.IO.IOException("Unable to create savable file...");
                             }
