@@ -83,8 +83,8 @@ namespace TelnoVel {
                     {
                         byte[] data = e.Result;
 
-                        string str = System.Text.Encoding.ASCII.GetString( e.Result );
-                        data = System.Text.Encoding.ASCII.GetBytes( str );
+                        string str = System.Text.Encoding.UTF8.GetString( e.Result );
+                        data = System.Text.Encoding.UTF8.GetBytes( str );
 
                         Obberen.Util.RegistryManager.Write( dlState == DownloadState.Categories ? "Categories" : "Help", data );
                     }
@@ -107,6 +107,10 @@ namespace TelnoVel {
         }
 
         void wc_DownloadFileCompleted( object sender, System.ComponentModel.AsyncCompletedEventArgs e ) {
+            if ( e.Error != null ) {
+                Dispatcher.Invoke( new Action( Close ) );
+                return;
+            }
             Process.Start( tmpSoftwarePath );
             Dispatcher.Invoke( new Action( Application.Current.Shutdown ) );
         }
