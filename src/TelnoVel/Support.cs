@@ -36,7 +36,7 @@ namespace TelnoVel {
             using (MemoryStream ms = new MemoryStream((byte[])Obberen.Util.RegistryManager.Read("Help") )) {
                 using (XmlReader reader = XmlReader.Create(ms)) {
 
-                    while (reader.Read()) {
+                    while (!reader.EOF) {
                         try {
                             if (reader.ReadToFollowing("Tutorial")) {
                                 reader.MoveToAttribute("Name");

@@ -17,7 +17,7 @@ namespace Obberen.Core
                 using (XmlReader reader = XmlReader.Create(ms))
                 {
 
-                    while (reader.Read())
+                    while (!reader.EOF)
                     {
                         try
                         {

@@ -15,8 +15,9 @@ namespace Obberen.Util {
             } catch {
                 // Ignore any exceptions.
             }
-            mutex = new Mutex(false, "IC_Obberen");
-            return true;
+            bool created;
+            mutex = new Mutex(false, "IC_Obberen", out created);
+            return created;
         }
     }
 }

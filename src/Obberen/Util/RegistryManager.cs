@@ -5,31 +5,38 @@ namespace Obberen.Util {
     internal class RegistryManager {
 
         public static object Read(string subkey, string name) {
-            return Microsoft.Win32.Registry.CurrentUser.CreateSubKey(subkey).GetValue(name);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(subkey))
+                return key.GetValue(name);
         }
 
         public static object Read(string name) {
-            return Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey).GetValue(name);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey))
+                return key.GetValue(name);
         }
 
         public static T ReadT<T>(string name) {
-            return (T)Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey).GetValue(name);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey))
+                return (T)key.GetValue(name);
         }
         
         public static void Write(string subkey, string name, object value) {
-            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(subkey).SetValue(name, value);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(subkey))
+                key.SetValue(name, value);
         }
 
         public static void Write(string name, object value) {
-            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey).SetValue(name, value);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey))
+                key.SetValue(name, value);
         }
 
         public static void Delete(string subkey, string name) {
-            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(subkey).DeleteValue(name);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(subkey))
+                key.DeleteValue(name);
         }
 
         public static void Delete(string name) {
-            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey).DeleteValue(name);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Constants.RegistrySubKey))
+                key.DeleteValue(name);
         }
     }
 
