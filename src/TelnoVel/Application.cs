@@ -21,7 +21,7 @@ namespace TelnoVel
     /// </summary>
     public partial class App : System.Windows.Application
     {
-        private const uint WM_SHOWME = 4432;
+        private const uint WM_SHOWME = Constants.SSM_NORMALIZE;
 
         public static event EventHandler HotKeyStateChanged;
 
