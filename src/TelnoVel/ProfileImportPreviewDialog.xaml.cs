@@ -46,14 +46,14 @@ namespace TelnoVel {
                 using ( BinaryReader reader = new BinaryReader( ms ) ) {
                     while ( ms.Position < ms.Length ) {
                         NiceKey key = new NiceKey( (System.Windows.Forms.Keys)reader.ReadInt32() );
-                        string category = reader.ReadString();
+                        string name = reader.ReadString();
                         int count = reader.ReadInt32();
 
                         List<HotkeyURL> urls = new List<HotkeyURL>();
                         do {
                             urls.Add( new HotkeyURL( reader.ReadString(), reader.ReadString() ) );
                         } while ( --count > 0 );
-                        HotKey hk = new HotKey( key, category, urls.ToArray() );
+                        HotKey hk = new HotKey( key, name, urls.ToArray() );
                         HotKeys.Add( hk );
                     }
                 }
