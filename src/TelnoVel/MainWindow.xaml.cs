@@ -233,7 +233,7 @@ namespace TelnoVel {
         }
 
         private void chkStartMinimized_Click(object sender, RoutedEventArgs e) {
-            StartupManager.SetStartMinimzed(chkStartMinimized.IsChecked == true);
+            StartupManager.SetStartMinimized(chkStartMinimized.IsChecked == true);
         }
 
         private void chkAutoCopy_Click(object sender, RoutedEventArgs e) {

@@ -27,12 +27,12 @@ namespace TelnoVel.Tests {
         [Fact]
         public void StartupSettingsTurnOnAndOff() {
             StartupManager.SetStartup(true);
-            StartupManager.SetStartMinimzed(true);
+            StartupManager.SetStartMinimized(true);
             Assert.True(StartupManager.IsStartupEnabled());
             Assert.True(StartupManager.IsStartMinimizedEnabled());
 
             StartupManager.SetStartup(false);
-            StartupManager.SetStartMinimzed(false);
+            StartupManager.SetStartMinimized(false);
             Assert.False(StartupManager.IsStartupEnabled());
             Assert.False(StartupManager.IsStartMinimizedEnabled());
         }

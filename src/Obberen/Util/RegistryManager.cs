@@ -82,7 +82,7 @@ namespace Obberen.Util {
         /// Sets the registry flag for the application to start minimized.
         /// </summary>
         /// <param name="enabled"></param>
-        public static void SetStartMinimzed(bool enabled) {
+        public static void SetStartMinimized(bool enabled) {
             if (enabled) {
                 RegistryManager.Write("StartMin", "1");
             } else

@@ -66,7 +66,7 @@ namespace Obberen.Util
 			url = string.Format(url, System.Uri.EscapeDataString(query));
 			System.Diagnostics.Process.Start(url);
 		}
-        public static string GetTextVarient(HotKey hk)
+        public static string GetTextVariant(HotKey hk)
         {
             List<string> strs = new List<string>();
             return string.Join(" | ", strs.ToArray());
