@@ -81,10 +81,8 @@ namespace TelnoVel {
                 case DownloadState.Help:
                     if ( e.Error == null ) // no error
                     {
-                        byte[] data = e.Result;
-
                         string str = System.Text.Encoding.UTF8.GetString( e.Result );
-                        data = System.Text.Encoding.UTF8.GetBytes( str );
+                        byte[] data = System.Text.Encoding.UTF8.GetBytes( str );
 
                         Obberen.Util.RegistryManager.Write( dlState == DownloadState.Categories ? "Categories" : "Help", data );
                     }
@@ -131,7 +129,7 @@ namespace TelnoVel {
                 updateStatus("Checking for software update...");
                 Version currentSoftwareVersion = new Version( wc.DownloadString( SOFTWARE_VERSION ) );
 
-                if ( currentSoftwareVersion.CompareTo( new Version( System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString() ) ) > 0 ) {
+                if ( currentSoftwareVersion.CompareTo( System.Reflection.Assembly.GetExecutingAssembly().GetName().Version ) > 0 ) {
                     tmpSoftwarePath = System.IO.Path.GetTempFileName() + ".exe";
                     updateStatus("Downloading software update...");
                     try {
